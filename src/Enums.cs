@@ -8,7 +8,11 @@ public enum GameState
     Platformer_InGame,
     Platformer_InFade,
     MainMenu_MenuActive,
-    MainMenu_MenuTransition
+    MainMenu_MenuTransition,
+    /// <summary>
+    /// Last, so the other states keep their numbers. Game re-initialises its view models on it.
+    /// </summary>
+    None
 }
 
 public enum Message

@@ -1,0 +1,17 @@
+// Stand-in for the ad plug-in (GoogleMobileAds): no ad service is reached; this only carries a size.
+namespace GoogleMobileAds.Api
+{
+    public class AdSize
+    {
+        public static readonly AdSize Banner = new AdSize(320, 50);
+
+        public int Width { get; private set; }
+        public int Height { get; private set; }
+
+        public AdSize(int width, int height)
+        {
+            Width = width;
+            Height = height;
+        }
+    }
+}
