@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // Reusable Generator
-public class Generator : MonoBehaviour
+public class Generator : ExtendedMonoBehavior
 {
     /// <summary>
     /// The number of copies Initialize adds to the pool. 0 adds none.
@@ -113,7 +113,7 @@ public class Generator : MonoBehaviour
 
     // Initialize the Generator. Pooled objects are moved back to the idle position
     // and the pool is filled with copies of objectToCopy.
-    public void Initialize()
+    public override void Initialize()
     {
         // take all objects in the queue and put them all to the idle position
         foreach (GameObject go in objects.ToArray())

@@ -12,6 +12,7 @@ public class e_deviceIdTest : MonoBehaviour
     {
         if(Application.platform == RuntimePlatform.Android)
         {
+            text.text = SystemInfo.deviceUniqueIdentifier;
         }
     }
 }

@@ -60,7 +60,15 @@ public class e_playerV2View : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Yellow while a press can act, blue otherwise, as e_playerView does.
+    /// </summary>
     public void ChangeColor(bool canJump)
     {
+        if (canJump)
+        {
+            sr.color = yellowColor;
+        }
+        else sr.color = blueColor;
     }
 }
