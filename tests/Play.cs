@@ -19,6 +19,38 @@ static class Play
         EngineHost.LoadScene("Test");
     }
 
+    /// <summary>
+    /// Starts the game at GameLoader on these saved values, as a player would, then loads scene.
+    /// </summary>
+    public static void Game(string scene, params (string key, int value)[] prefs)
+    {
+        Fresh();
+        foreach ((string key, int value) in prefs)
+        {
+            PlayerPrefs.SetInt(key, value);
+        }
+        Scenes.Register();
+        EngineHost.LoadScene("GameLoader");
+        EngineHost.Run(0.1f);
+        if (scene != "GameLoader" && scene != "MainMenu")
+        {
+            EngineHost.LoadScene(scene);
+        }
+    }
+
+    /// <summary>The component T on the active object of that name.</summary>
+    public static T Find<T>(string name)
+    {
+        foreach (GameObject go in (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+        {
+            if (go.name == name && go.GetComponent<T>() != null)
+            {
+                return go.GetComponent<T>();
+            }
+        }
+        return default(T);
+    }
+
     public static void Fresh()
     {
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs"));
