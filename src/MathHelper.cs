@@ -21,7 +21,7 @@ public static class MathHelper {
 	 */
 	public static bool PointOnLeft (Vector2 p1, Vector2 p2, Vector2 p3)
 	{
-		return (p1.x*p2.y + p2.x*p3.y + p3.x*p1.y - p3.x*p2.y - p2.x*p1.y - p1.x*p3.y) < 0;
+		return (p1.x*p2.y + p2.x*p3.y + p3.x*p1.y - p3.x*p2.y - p2.x*p1.y - p1.x*p3.y) > 0;
 	}
 
 

@@ -123,6 +123,7 @@ public class LevelTests
         string output = Play.Output(() => Commands.Run("down left"));
         Assert.Contains("Animator Player: jumpWallRight", output);
         Assert.Contains("Sound: jump", output);
+        EngineHost.Run(0.05f);
         Assert.True(body.velocity.x < 0f && body.velocity.y > 0f);
     }
 

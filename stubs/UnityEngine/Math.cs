@@ -92,16 +92,6 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-        /// <summary>The turn about z in degrees, from 0 to 360.</summary>
-        public float zAngle
-        {
-            get
-            {
-                float a = (float)(Math.Atan2(2 * (w * z + x * y), 1 - 2 * (y * y + z * z)) * 180.0 / Math.PI);
-                return a < 0 ? a + 360f : a;
-            }
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
