@@ -6,13 +6,6 @@ public class LevelEndTests
 {
     static Transform player;
 
-    static void Level(int n = 1, params (string key, int value)[] prefs)
-    {
-        Play.Game("Scene" + n, prefs);
-        EngineHost.Run(0.3f);
-        player = Play.Find<Transform>("Player");
-    }
-
     static string Finish()
     {
         player.position = new Vector3(4.5f, -1.44f, 0);
@@ -22,7 +15,7 @@ public class LevelEndTests
     [Fact]
     public void GoalEndsTheLevelSavesItAndNextLoadsTheFollowingOne()
     {
-        Level(7);
+        player = Play.Level(7);
         string output = Finish();
         Assert.Contains("Sound: goal", output);
         Assert.Contains("Ad banner shown", output);
@@ -43,7 +36,7 @@ public class LevelEndTests
     [Fact]
     public void SquareCountsOnceAndNextRetryAndSkipFollowTheUnlockedWorlds()
     {
-        Level(16, ("Scene16State", 1), ("NumberSquaresCollected", 3));
+        player = Play.Level(16, ("Scene16State", 1), ("NumberSquaresCollected", 3));
         Finish();
         Assert.Equal(3, PlayerPrefs.GetInt("NumberSquaresCollected"));
         Commands.Run("click btn_retry");
@@ -57,7 +50,7 @@ public class LevelEndTests
         EngineHost.Run(0.2f);
         Assert.Equal("LevelPick", Application.loadedLevelName);
 
-        Level(2);
+        player = Play.Level(2);
         Finish();
         Commands.Run("click btn_skip");
         EngineHost.Run(0.2f);
@@ -68,7 +61,7 @@ public class LevelEndTests
     [Fact]
     public void PauseShowsTheBannerOnceAndResumeHidesIt()
     {
-        Level();
+        player = Play.Level();
         string output = Play.Output(() => Commands.Run("click btn_pause"));
         Assert.Contains("Ad banner shown", output);
         Assert.Equal(0f, Time.timeScale);
@@ -83,7 +76,7 @@ public class LevelEndTests
     [Fact]
     public void PausePanelHasItsColoursAndItsBackButtonReturnsToTheMenuUnpaused()
     {
-        Level();
+        player = Play.Level();
         Assert.Equal(GameData.buttonColor, Play.Find<Image>("btn_resume").color);
         Assert.Equal(GameData.buttonColor, Play.Find<Image>("btn_pausedMenu").color);
         Assert.Equal(GameData.menuBackgroudColor, Play.Find<Image>("pnl_paused").color);
@@ -99,7 +92,7 @@ public class LevelEndTests
     [Fact]
     public void EscapePausesThenPressesTheBackButton()
     {
-        Level();
+        player = Play.Level();
         Commands.Run("key Escape");
         Assert.Equal(0f, Time.timeScale);
         EngineHost.Run(0.6f);
@@ -113,7 +106,7 @@ public class LevelEndTests
     {
         foreach ((float x, float vx, bool sounds) in new[] { (2f, 1f, true), (2.8f, -1f, false) })
         {
-            Level();
+            player = Play.Level();
             player.position = new Vector3(x, -1.44f, 0);
             Play.Find<Rigidbody2D>("Player").velocity = new Vector2(vx, 0);
             Assert.Equal(sounds, Play.Output(() => EngineHost.Run(0.5f)).Contains("Sound: coin"));

@@ -5,15 +5,6 @@ using Xunit;
 public class LevelPartsTests
 {
     static Transform player;
-    static Rigidbody2D body;
-
-    static void Level(int n = 1, params (string key, int value)[] prefs)
-    {
-        Play.Game("Scene" + n, prefs);
-        EngineHost.Run(0.3f);
-        player = Play.Find<Transform>("Player");
-        body = Play.Find<Rigidbody2D>("Player");
-    }
 
     /// <summary>Sets the round clock and runs a few fixed steps at that time.</summary>
     static string At(float time)
@@ -110,7 +101,7 @@ public class LevelPartsTests
     [Fact]
     public void TouchedPlatformWaitsDropsAndPulsesUntilTheNextRound()
     {
-        Level();
+        player = Play.Level();
         Transform platform = Play.Find<Transform>("drop_platform");
         SpriteRenderer art = Play.Find<SpriteRenderer>("drop_platform");
         Color before = art.color;
@@ -130,7 +121,7 @@ public class LevelPartsTests
     [Fact]
     public void RoundClockRestartsWithEachRound()
     {
-        Level();
+        player = Play.Level();
         EngineHost.Run(1f);
         Assert.InRange(e_timeManagerViewModel.currentTime, 1.2f, 1.4f);
         Messenger.Broadcast(Message.OnGameStateChanged, GameState.Platformer_InitializeRound);
@@ -140,7 +131,7 @@ public class LevelPartsTests
     [Fact]
     public void CameraSizesFromTargetWidthAndFollowsThePlayerInsideItsLimits()
     {
-        Level();
+        player = Play.Level();
         Camera cam = Camera.main;
         Assert.Equal(3.6f, cam.orthographicSize, 3);
         Assert.Equal(GameData.backgroudColor, cam.backgroundColor);
@@ -183,7 +174,7 @@ public class LevelPartsTests
     [Fact]
     public void WorldManagerColoursWallsAndSpikes()
     {
-        Level();
+        player = Play.Level();
         Assert.Equal(GameData.regularWallColor, Play.Find<SpriteRenderer>("floor_left").color);
         Assert.Equal(GameData.regularWallColor, Play.Find<SpriteRenderer>("wall_right").color);
         Assert.Equal(GameData.spikeColor, Play.Find<SpriteRenderer>("spike3").color);

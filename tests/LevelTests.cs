@@ -6,16 +6,7 @@ using Xunit;
 public class LevelTests
 {
     static Transform player;
-    static Rigidbody2D body;
-
-    /// <summary>Plays Scene n from the loader, past its opening fade.</summary>
-    static void Level(int n = 1, params (string key, int value)[] prefs)
-    {
-        Play.Game("Scene" + n, prefs);
-        EngineHost.Run(0.3f);
-        player = Play.Find<Transform>("Player");
-        body = Play.Find<Rigidbody2D>("Player");
-    }
+    static Rigidbody2D body { get { return player.GetComponent<Rigidbody2D>(); } }
 
     static string Step(float seconds = 0.05f)
     {
@@ -64,7 +55,7 @@ public class LevelTests
     [Fact]
     public void TouchControlsMoveAndJumpAndArrowKeysWorkOnWindowsOnly()
     {
-        Level();
+        player = Play.Level();
         SpriteRenderer sr = Play.Find<SpriteRenderer>("Player");
         Commands.Run("down right");
         EngineHost.Run(0.5f);
@@ -80,7 +71,7 @@ public class LevelTests
 
         foreach (RuntimePlatform platform in new[] { RuntimePlatform.LinuxPlayer, RuntimePlatform.WindowsPlayer })
         {
-            Level();
+            player = Play.Level();
             Application.platform = platform;
             Commands.Run("key RightArrow");
             EngineHost.Run(0.1f);
@@ -93,7 +84,7 @@ public class LevelTests
     {
         foreach (float inAir in new[] { 0.03f, 0.2f })
         {
-            Level();
+            player = Play.Level();
             player.position = new Vector3(0, -1f, 0);
             EngineHost.Run(0.05f);
             Commands.Run("down right");
@@ -110,7 +101,6 @@ public class LevelTests
         Play.Game("Scene1");
         Assert.Contains("Sound: land", Step(0.3f));
         player = Play.Find<Transform>("Player");
-        body = Play.Find<Rigidbody2D>("Player");
         BoxCollider2D wall = Play.Find<BoxCollider2D>("wall_right");
         PhysicsMaterial2D wallMaterial = wall.sharedMaterial;
         wall.sharedMaterial = Play.Find<BoxCollider2D>("floor_left").sharedMaterial;
@@ -130,7 +120,7 @@ public class LevelTests
     [Fact]
     public void KillZoneKillsOnceThenTheRoundRespawnsThePlayer()
     {
-        Level();
+        player = Play.Level();
         player.position = new Vector3(-3.2f, -1.44f, 0);
         string output = Step();
         Assert.Contains("Animator Player: death", output);
@@ -151,7 +141,7 @@ public class LevelTests
     {
         foreach ((float x, float y, bool dies) in new[] { (0f, -4f, true), (-8.4f, 0f, true), (8.4f, 0f, true), (0f, 4f, false) })
         {
-            Level();
+            player = Play.Level();
             player.position = new Vector3(x, y, 0);
             Assert.Equal(dies, Step().Contains("Animator Player: death"));
         }
@@ -162,7 +152,7 @@ public class LevelTests
     {
         foreach ((float vx, bool dies) in new[] { (-0.5f, true), (0.5f, false), (0f, false) })
         {
-            Level();
+            player = Play.Level();
             player.position = new Vector3(-7.52f, 0.5f, 0);
             GameObject pusher = new GameObject("pusher");
             pusher.layer = Scenes.GroundLayer;

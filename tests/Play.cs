@@ -38,6 +38,14 @@ static class Play
         }
     }
 
+    /// <summary>Plays Scene n from the loader, past its opening fade, and returns the player.</summary>
+    public static Transform Level(int n = 1, params (string key, int value)[] prefs)
+    {
+        Game("Scene" + n, prefs);
+        EngineHost.Run(0.3f);
+        return Find<Transform>("Player");
+    }
+
     /// <summary>The component T on the active object of that name.</summary>
     public static T Find<T>(string name)
     {

@@ -115,7 +115,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Vector2 point;
-        public float distance;
         public Collider2D collider;
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
@@ -155,7 +154,6 @@ namespace UnityEngine
                     bestT = t;
                     best.collider = c;
                     best.point = origin + (end - origin) * t;
-                    best.distance = (best.point - origin).magnitude;
                 }
             }
             return best;
