@@ -193,20 +193,30 @@ namespace UnityEngine
                 ((Rigidbody2D)o).Step(step);
             }
             List<Collider2D> all = Colliders(-1);
-            HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < all.Count; i++)
+            int n = all.Count;
+            Vector2[][] corners = new Vector2[n][];
+            Vector2[] centers = new Vector2[n];
+            float[] radii = new float[n];
+            Rigidbody2D[] bodies = new Rigidbody2D[n];
+            for (int i = 0; i < n; i++)
             {
-                for (int j = i + 1; j < all.Count; j++)
+                corners[i] = all[i].Corners();
+                centers[i] = all[i].Center();
+                radii[i] = all[i].Radius();
+                bodies[i] = all[i].body;
+            }
+            HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < n; i++)
+            {
+                for (int j = i + 1; j < n; j++)
                 {
-                    Collider2D a = all[i], b = all[j];
-                    Rigidbody2D ra = a.body, rb = b.body;
-                    if ((ra == null && rb == null) || ra == rb)
+                    if ((bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j])
                     {
                         continue;
                     }
-                    if (Overlap(a.Corners(), a.Center(), a.Radius(), b.Corners(), b.Center(), b.Radius(), touch))
+                    if (Overlap(corners[i], centers[i], radii[i], corners[j], centers[j], radii[j], touch))
                     {
-                        now.Add((a, b));
+                        now.Add((all[i], all[j]));
                     }
                 }
             }
