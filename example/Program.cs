@@ -87,7 +87,8 @@ public static class Commands
         }
     }
 
-    static T Find<T>(string name) where T : Component
+    /// <summary>The component T on the active object of that name.</summary>
+    public static T Find<T>(string name) where T : Component
     {
         foreach (GameObject go in (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
         {

@@ -20,9 +20,9 @@ public class LevelEndTests
         Assert.Contains("Sound: goal", output);
         Assert.Contains("Ad banner shown", output);
         Assert.Equal(0f, Time.timeScale);
-        Assert.Equal(Vector2.zero, ((RectTransform)Play.Find<Transform>("pnl_end")).anchoredPosition);
-        Assert.True(Play.Find<Button>("btn_next").IsInteractable());
-        Assert.False(Play.Find<Button>("btn_pause").IsInteractable());
+        Assert.Equal(Vector2.zero, ((RectTransform)Commands.Find<Transform>("pnl_end")).anchoredPosition);
+        Assert.True(Commands.Find<Button>("btn_next").IsInteractable());
+        Assert.False(Commands.Find<Button>("btn_pause").IsInteractable());
         Assert.Equal(1, PlayerPrefs.GetInt("Scene7State"));
         Assert.True(e_loadableData.levelDone[6]);
         Assert.Equal(1, PlayerPrefs.GetInt("NumberSquaresCollected"));
@@ -44,7 +44,7 @@ public class LevelEndTests
         Assert.Equal("Scene16", Application.loadedLevelName);
 
         EngineHost.Run(0.3f);
-        player = Play.Find<Transform>("Player");
+        player = Commands.Find<Transform>("Player");
         Finish();
         Commands.Run("click btn_next");
         EngineHost.Run(0.2f);
@@ -61,25 +61,25 @@ public class LevelEndTests
     [Fact]
     public void PauseShowsTheBannerOnceAndResumeHidesIt()
     {
-        player = Play.Level();
+        Play.Level();
         string output = Play.Output(() => Commands.Run("click btn_pause"));
         Assert.Contains("Ad banner shown", output);
         Assert.Equal(0f, Time.timeScale);
-        Assert.DoesNotContain("Ad banner", Play.Output(() => Play.Find<e_gamePauserViewModel>("Pauser").PauseGame()));
+        Assert.DoesNotContain("Ad banner", Play.Output(() => Commands.Find<e_gamePauserViewModel>("Pauser").PauseGame()));
         EngineHost.Run(0.6f);
         output = Play.Output(() => Commands.Run("click btn_resume"));
         Assert.Contains("Ad banner hidden", output);
         Assert.Equal(1f, Time.timeScale);
-        Assert.True(Play.Find<Button>("btn_pause").IsInteractable());
+        Assert.True(Commands.Find<Button>("btn_pause").IsInteractable());
     }
 
     [Fact]
     public void PausePanelHasItsColoursAndItsBackButtonReturnsToTheMenuUnpaused()
     {
-        player = Play.Level();
-        Assert.Equal(GameData.buttonColor, Play.Find<Image>("btn_resume").color);
-        Assert.Equal(GameData.buttonColor, Play.Find<Image>("btn_pausedMenu").color);
-        Assert.Equal(GameData.menuBackgroudColor, Play.Find<Image>("pnl_paused").color);
+        Play.Level();
+        Assert.Equal(GameData.buttonColor, Commands.Find<Image>("btn_resume").color);
+        Assert.Equal(GameData.buttonColor, Commands.Find<Image>("btn_pausedMenu").color);
+        Assert.Equal(GameData.menuBackgroudColor, Commands.Find<Image>("pnl_paused").color);
         Commands.Run("click btn_pause");
         EngineHost.Run(0.6f);
         Commands.Run("click btn_pausedMenu");
@@ -92,7 +92,7 @@ public class LevelEndTests
     [Fact]
     public void EscapePausesThenPressesTheBackButton()
     {
-        player = Play.Level();
+        Play.Level();
         Commands.Run("key Escape");
         Assert.Equal(0f, Time.timeScale);
         EngineHost.Run(0.6f);
@@ -108,7 +108,7 @@ public class LevelEndTests
         {
             player = Play.Level();
             player.position = new Vector3(x, -1.44f, 0);
-            Play.Find<Rigidbody2D>("Player").velocity = new Vector2(vx, 0);
+            Commands.Find<Rigidbody2D>("Player").velocity = new Vector2(vx, 0);
             Assert.Equal(sounds, Play.Output(() => EngineHost.Run(0.5f)).Contains("Sound: coin"));
         }
     }

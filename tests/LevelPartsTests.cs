@@ -102,8 +102,8 @@ public class LevelPartsTests
     public void TouchedPlatformWaitsDropsAndPulsesUntilTheNextRound()
     {
         player = Play.Level();
-        Transform platform = Play.Find<Transform>("drop_platform");
-        SpriteRenderer art = Play.Find<SpriteRenderer>("drop_platform");
+        Transform platform = Commands.Find<Transform>("drop_platform");
+        SpriteRenderer art = Commands.Find<SpriteRenderer>("drop_platform");
         Color before = art.color;
         EngineHost.Run(0.3f);
         Assert.NotEqual(before, art.color);
@@ -121,7 +121,7 @@ public class LevelPartsTests
     [Fact]
     public void RoundClockRestartsWithEachRound()
     {
-        player = Play.Level();
+        Play.Level();
         EngineHost.Run(1f);
         Assert.InRange(e_timeManagerViewModel.currentTime, 1.2f, 1.4f);
         Messenger.Broadcast(Message.OnGameStateChanged, GameState.Platformer_InitializeRound);
@@ -174,9 +174,9 @@ public class LevelPartsTests
     [Fact]
     public void WorldManagerColoursWallsAndSpikes()
     {
-        player = Play.Level();
-        Assert.Equal(GameData.regularWallColor, Play.Find<SpriteRenderer>("floor_left").color);
-        Assert.Equal(GameData.regularWallColor, Play.Find<SpriteRenderer>("wall_right").color);
-        Assert.Equal(GameData.spikeColor, Play.Find<SpriteRenderer>("spike3").color);
+        Play.Level();
+        Assert.Equal(GameData.regularWallColor, Commands.Find<SpriteRenderer>("floor_left").color);
+        Assert.Equal(GameData.regularWallColor, Commands.Find<SpriteRenderer>("wall_right").color);
+        Assert.Equal(GameData.spikeColor, Commands.Find<SpriteRenderer>("spike3").color);
     }
 }

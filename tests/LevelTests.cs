@@ -49,14 +49,14 @@ public class LevelTests
         EngineHost.Run(0.5f);
         Assert.Equal(new[] { GameState.Platformer_InitializeRound, GameState.Platformer_InGame, GameState.Platformer_InFade,
             GameState.Platformer_InitializeRound, GameState.Platformer_InGame }, states);
-        Assert.Equal(0f, Play.Find<Image>("fader").color.a);
+        Assert.Equal(0f, Commands.Find<Image>("fader").color.a);
     }
 
     [Fact]
     public void TouchControlsMoveAndJumpAndArrowKeysWorkOnWindowsOnly()
     {
         player = Play.Level();
-        SpriteRenderer sr = Play.Find<SpriteRenderer>("Player");
+        SpriteRenderer sr = Commands.Find<SpriteRenderer>("Player");
         Commands.Run("down right");
         EngineHost.Run(0.5f);
         Assert.True(player.position.x > 0.05f);
@@ -100,16 +100,16 @@ public class LevelTests
     {
         Play.Game("Scene1");
         Assert.Contains("Sound: land", Step(0.3f));
-        player = Play.Find<Transform>("Player");
-        BoxCollider2D wall = Play.Find<BoxCollider2D>("wall_right");
+        player = Commands.Find<Transform>("Player");
+        BoxCollider2D wall = Commands.Find<BoxCollider2D>("wall_right");
         PhysicsMaterial2D wallMaterial = wall.sharedMaterial;
-        wall.sharedMaterial = Play.Find<BoxCollider2D>("floor_left").sharedMaterial;
+        wall.sharedMaterial = Commands.Find<BoxCollider2D>("floor_left").sharedMaterial;
 
         player.position = new Vector3(7.52f, 0.5f, 0);
         EngineHost.Run(0.05f);
         Assert.Same(wallMaterial, wall.sharedMaterial);
-        Assert.Equal(Color.yellow, Play.Find<Image>("left").color);
-        Assert.Equal(Color.white, Play.Find<Image>("right").color);
+        Assert.Equal(Color.yellow, Commands.Find<Image>("left").color);
+        Assert.Equal(Color.white, Commands.Find<Image>("right").color);
         string output = Play.Output(() => Commands.Run("down left"));
         Assert.Contains("Animator Player: jumpWallRight", output);
         Assert.Contains("Sound: jump", output);
@@ -126,14 +126,14 @@ public class LevelTests
         Assert.Contains("Animator Player: death", output);
         Assert.Contains("Sound: explosion", output);
         Assert.True(body.isKinematic);
-        Assert.False(Play.Find<BoxCollider2D>("Player").enabled);
+        Assert.False(Commands.Find<BoxCollider2D>("Player").enabled);
         Assert.DoesNotContain("death", Play.Output(() => Messenger.Broadcast(Message.OnTryKillPlayer)));
 
         output = Step(0.6f);
         Assert.Contains("Animator Player: rebirth", output);
         Assert.Equal(new Vector3(0, -1.44f, 0).ToString(), player.position.ToString());
         Assert.False(body.isKinematic);
-        Assert.True(Play.Find<BoxCollider2D>("Player").enabled);
+        Assert.True(Commands.Find<BoxCollider2D>("Player").enabled);
     }
 
     [Fact]

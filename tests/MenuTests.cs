@@ -15,7 +15,7 @@ public class MenuTests
         EngineHost.LoadScene("GameLoader");
         EngineHost.Frame();
 
-        Assert.Equal(1f, Play.Find<Slider>("sl_loading").value);
+        Assert.Equal(1f, Commands.Find<Slider>("sl_loading").value);
         Assert.Equal(GameData.menuBackgroudColor, Camera.main.backgroundColor);
         EngineHost.Run(0.1f);
         Assert.Equal("MainMenu", Application.loadedLevelName);
@@ -59,7 +59,7 @@ public class MenuTests
         Play.Game("MainMenu");
         Commands.Run("click btn_start");
         Assert.Equal("MainMenu", Application.loadedLevelName);
-        Assert.True(Play.Find<Image>("fader").color.a > 0f);
+        Assert.True(Commands.Find<Image>("fader").color.a > 0f);
         EngineHost.Run(0.2f);
         Assert.Equal("LevelPick", Application.loadedLevelName);
     }
@@ -81,7 +81,7 @@ public class MenuTests
         AudioSource music = ((e_musicManagerViewModel[])Object.FindObjectsOfType(typeof(e_musicManagerViewModel)))[0].audioSource;
         Commands.Run("click btn_options");
         EngineHost.Run(0.6f);
-        Assert.Equal(Vector2.zero, ((RectTransform)Play.Find<CanvasGroup>("pnl_options").transform).anchoredPosition);
+        Assert.Equal(Vector2.zero, ((RectTransform)Commands.Find<CanvasGroup>("pnl_options").transform).anchoredPosition);
 
         Commands.Run("click tgl_music");
         Commands.Run("click tgl_sounds");
@@ -116,8 +116,8 @@ public class MenuTests
         Play.Game("MainMenu");
         EngineHost.Frame();
         Assert.Equal(GameData.regularWallColor, Camera.main.backgroundColor);
-        Assert.Equal(GameData.buttonColor, Play.Find<Image>("btn_start").color);
-        Assert.Equal(GameData.buttonColor, Play.Find<Image>("btn_closeCredits").color);
+        Assert.Equal(GameData.buttonColor, Commands.Find<Image>("btn_start").color);
+        Assert.Equal(GameData.buttonColor, Commands.Find<Image>("btn_closeCredits").color);
     }
 
     [Fact]

@@ -43,20 +43,7 @@ static class Play
     {
         Game("Scene" + n, prefs);
         EngineHost.Run(0.3f);
-        return Find<Transform>("Player");
-    }
-
-    /// <summary>The component T on the active object of that name.</summary>
-    public static T Find<T>(string name)
-    {
-        foreach (GameObject go in (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
-        {
-            if (go.name == name && go.GetComponent<T>() != null)
-            {
-                return go.GetComponent<T>();
-            }
-        }
-        return default(T);
+        return Commands.Find<Transform>("Player");
     }
 
     public static void Fresh()
