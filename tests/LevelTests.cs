@@ -73,7 +73,7 @@ public class LevelTests
         {
             player = Play.Level();
             Application.platform = platform;
-            Commands.Run("key RightArrow");
+            EngineHost.Press(KeyCode.RightArrow);
             EngineHost.Run(0.1f);
             Assert.Equal(platform == RuntimePlatform.WindowsPlayer, body.velocity.x > 0f);
         }

@@ -50,6 +50,8 @@ static class Play
     {
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs"));
         Time.timeScale = 1f;
+        // The options as a fresh install has them; the loader sets them anew from saved values.
+        e_loadableData.sounds = e_loadableData.music = e_loadableData.record = true;
         Application.platform = RuntimePlatform.LinuxPlayer;
     }
 

@@ -363,6 +363,8 @@ namespace UnityEngine
         internal static void Load(string name)
         {
             pendingScene = null;
+            // Each scene starts its fixed steps afresh, so what it does does not hang on earlier scenes.
+            fixedClock = 0f;
             Action build;
             if (!scenes.TryGetValue(name, out build))
             {
