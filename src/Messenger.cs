@@ -39,12 +39,12 @@ public static class Messenger
     }
 
     /// <summary>
-    /// The listeners of this message with this delegate type; null when nobody listens.
+    /// The listeners or receiver of this message with this delegate type; null when nobody listens.
     /// </summary>
-    static T Get<T>(Message msg) where T : class
+    static T Get<K, T>(Dictionary<K, Delegate> table, K msg) where T : class
     {
         Delegate current;
-        listeners.TryGetValue(msg, out current);
+        table.TryGetValue(msg, out current);
         return current as T;
     }
 
@@ -81,7 +81,7 @@ public static class Messenger
     // A broadcast with nobody listening does nothing.
     public static void Broadcast(Message msg)
     {
-        Callback callback = Get<Callback>(msg);
+        Callback callback = Get<Message, Callback>(listeners, msg);
         if (callback != null)
         {
             callback();
@@ -90,7 +90,7 @@ public static class Messenger
 
     public static void Broadcast<T>(Message msg, T arg1)
     {
-        Callback<T> callback = Get<Callback<T>>(msg);
+        Callback<T> callback = Get<Message, Callback<T>>(listeners, msg);
         if (callback != null)
         {
             callback(arg1);
@@ -99,7 +99,7 @@ public static class Messenger
 
     public static void Broadcast<T, U>(Message msg, T arg1, U arg2)
     {
-        Callback<T, U> callback = Get<Callback<T, U>>(msg);
+        Callback<T, U> callback = Get<Message, Callback<T, U>>(listeners, msg);
         if (callback != null)
         {
             callback(arg1, arg2);
@@ -124,9 +124,7 @@ public static class Messenger
     /// </summary>
     public static R BroadcastReceiver<R>(ReceiveMessage msg)
     {
-        Delegate current;
-        receivers.TryGetValue(msg, out current);
-        CallbackReceiver<R> receiver = current as CallbackReceiver<R>;
+        CallbackReceiver<R> receiver = Get<ReceiveMessage, CallbackReceiver<R>>(receivers, msg);
         if (receiver != null)
         {
             return receiver();
@@ -136,9 +134,7 @@ public static class Messenger
 
     public static R BroadcastReceiver<R, T>(ReceiveMessage msg, T arg1)
     {
-        Delegate current;
-        receivers.TryGetValue(msg, out current);
-        CallbackReceiver<R, T> receiver = current as CallbackReceiver<R, T>;
+        CallbackReceiver<R, T> receiver = Get<ReceiveMessage, CallbackReceiver<R, T>>(receivers, msg);
         if (receiver != null)
         {
             return receiver(arg1);
