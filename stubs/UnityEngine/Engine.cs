@@ -363,8 +363,6 @@ namespace UnityEngine
         internal static void Load(string name)
         {
             pendingScene = null;
-            // Each scene starts its fixed steps afresh, so what it does does not hang on earlier scenes.
-            fixedClock = 0f;
             Action build;
             if (!scenes.TryGetValue(name, out build))
             {
@@ -372,6 +370,8 @@ namespace UnityEngine
                 Application.isLoadingLevel = false;
                 return;
             }
+            // Each scene starts its fixed steps afresh, so what it does does not hang on earlier scenes.
+            fixedClock = 0f;
             foreach (GameObject go in objects.ToArray())
             {
                 if (go.transform.parent == null && !go.dontDestroyOnLoad)

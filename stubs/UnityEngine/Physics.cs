@@ -148,7 +148,7 @@ namespace UnityEngine
             float bestT = float.MaxValue;
             foreach (Collider2D c in Colliders(layerMask))
             {
-                float t = c.Corners() == null ? SegmentCircle(origin, end, c.Center(), c.Radius()) : SegmentBox((BoxCollider2D)c, origin, end);
+                float t = c is CircleCollider2D ? SegmentCircle(origin, end, c.Center(), c.Radius()) : SegmentBox((BoxCollider2D)c, origin, end);
                 if (t >= 0 && t < bestT)
                 {
                     bestT = t;
