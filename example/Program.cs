@@ -92,9 +92,10 @@ public static class Commands
     {
         foreach (GameObject go in (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
         {
-            if (go.name == name && go.GetComponent<T>() != null)
+            T found = go.GetComponent<T>();
+            if (go.name == name && found != null)
             {
-                return go.GetComponent<T>();
+                return found;
             }
         }
         return null;
