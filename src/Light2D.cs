@@ -96,7 +96,7 @@ public class Light2D : MonoBehaviour {
                     if (hit) {
                         // A hit within fudgeCast still counts as seeing the corner, because the
                         // ray may stop on the box's own edge.
-                        if (Mathf.Abs (hit.point.sqrMagnitude - vecs[c1].sqrMagnitude) < fudgeCast) {
+                        if ((hit.point - (Vector2)vecs[c1]).sqrMagnitude < fudgeCast) {
                             draw = true;
                         } else {
                             draw = false;

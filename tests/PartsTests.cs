@@ -143,6 +143,26 @@ public class SmallPartsTests
         EngineHost.Frame();
         Assert.True(Has(dynamicLight, 5f, 0f));
         Assert.False(Has(staticLight, 5f, 0f));
+
+        // Away from the origin: the ray to the far box's corner (2, 1) stops on the near box at
+        // (-2, 1), as far from the origin as that corner, so the corner stays in shadow.
+        Play.Load(() =>
+        {
+            dynamicLight = Play.Add<e_dynamicLyght>();
+            dynamicLight.transform.position = new Vector3(-6, 1, 0);
+            dynamicLight.lightRadius = 10;
+            dynamicLight.RaycastLayers = 1 << 8;
+            foreach ((float x, float y, float high) in new[] { (-1.5f, 1f, 1.2f), (2.5f, 1.5f, 1f) })
+            {
+                box = Play.Add<BoxCollider2D>("box");
+                box.gameObject.layer = 8;
+                box.transform.position = new Vector3(x, y, 0);
+                box.size = new Vector2(1, high);
+            }
+        });
+        EngineHost.Frame();
+        Assert.True(Has(dynamicLight, 4f, 0.6f));
+        Assert.False(Has(dynamicLight, 8f, 0f));
     }
 
     [Fact]
