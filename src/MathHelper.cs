@@ -7,13 +7,13 @@ public static class MathHelper {
 	/// </summary>
 	public static int ClosestInt (float x)
 	{
-		float r = x - (int)x;
+		float r = x - Mathf.Floor (x);
 
 		if (r <= .5f) {
-			return (int)x;
+			return (int)Mathf.Floor (x);
 		}
 
-			return (int)x + 1;		
+			return (int)Mathf.Floor (x) + 1;		
 	}
 
 	/**

@@ -311,6 +311,7 @@ public class SmallPartsTests
         Assert.Equal(2, MathHelper.ClosestInt(2.5f));
         Assert.Equal(3, MathHelper.ClosestInt(2.6f));
         Assert.Equal(2, MathHelper.ClosestInt(2.4f));
+        Assert.Equal(-3, MathHelper.ClosestInt(-2.6f));
         Assert.True(MathHelper.PointOnLeft(new Vector2(0, 0), new Vector2(1, 0), new Vector2(0.5f, 1)));
         Assert.False(MathHelper.PointOnLeft(new Vector2(0, 0), new Vector2(1, 0), new Vector2(0.5f, -1)));
         Assert.True(MathHelper.PointOnLeft(new Vector2(0, 0), new Vector2(0, 1), new Vector2(-1, 0)));
