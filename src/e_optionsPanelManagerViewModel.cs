@@ -51,7 +51,8 @@ public class e_optionsPanelManagerViewModel : MonoBehaviour
 
     public void OnCheckSaveNewOptions()
     {
-        // Writes only when a toggle changed since the last save. Each flag is stored as 1 or 0.
+        // Writes only when a toggle changed since the last save. Music and Sounds are each stored as 1
+        // or 0; the record flag is not saved, and the loader reads no key for it.
         if(valueChanged)
         {
             //save changes
