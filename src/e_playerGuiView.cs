@@ -28,6 +28,15 @@ public class e_playerGuiView : MonoBehaviour
     }
 
     /// <summary>
+    /// Removing from the message this view did not listen to does nothing.
+    /// </summary>
+    void OnDisable()
+    {
+        Messenger.RemoveListener<bool>(Message.OnChangeGuiSpriteLeft, ChangeGui);
+        Messenger.RemoveListener<bool>(Message.OnChangeGuiSpriteRight, ChangeGui);
+    }
+
+    /// <summary>
     /// Each call swaps only if the sprite is in the other state, so repeated calls do nothing.
     /// </summary>
     public void ChangeGui(bool shouldBeUp)

@@ -13,14 +13,20 @@ public class e_playerRespawnerViewModel : MonoBehaviour
 
     void OnEnable()
     {
-        Messenger.AddListener<GameState>(Message.OnGameStateChanged, delegate(GameState gs)
+        Messenger.AddListener<GameState>(Message.OnGameStateChanged, OnGameStateChanged);
+    }
+
+    void OnDisable()
+    {
+        Messenger.RemoveListener<GameState>(Message.OnGameStateChanged, OnGameStateChanged);
+    }
+
+    void OnGameStateChanged(GameState gs)
+    {
+        if (gs == GameState.Platformer_InitializeRound)
         {
-            if (gs == GameState.Platformer_InitializeRound)
-            {
-                // On each round initialisation the player is moved back to the start point.
-                player.transform.position = transform.position;
-            }
+            // On each round initialisation the player is moved back to the start point.
+            player.transform.position = transform.position;
         }
-        );
     }
 }

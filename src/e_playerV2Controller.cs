@@ -34,6 +34,11 @@ public class e_playerV2Controller : MonoBehaviour
         Messenger.AddListener<ButtonType, bool>(Message.OnMoveButtonAction, AnalizeButtonAction);
     }
 
+    void OnDisable()
+    {
+        Messenger.RemoveListener<ButtonType, bool>(Message.OnMoveButtonAction, AnalizeButtonAction);
+    }
+
     void AnalizeButtonAction(ButtonType bt, bool isDown)
     {
         if (bt == ButtonType.Left)

@@ -23,6 +23,10 @@ public class e_pnlGamePausedView : MonoBehaviour {
 		Messenger.AddListener<string> (Message.OnEndFadeToOpaque, OnEndFadeToOpaque);
 	}
 
+	void OnDisable(){
+		Messenger.RemoveListener<string> (Message.OnEndFadeToOpaque, OnEndFadeToOpaque);
+	}
+
 	public void OnBackToMain()
 	{
 		Messenger.Broadcast<float, string> (Message.OnStartFadeToOpaque, 0.1f, "backToMenuFade");

@@ -88,6 +88,10 @@ public class e_spikeTriggerViewModel : MonoBehaviour {
 		Messenger.AddListener<GameState> (Message.OnGameStateChanged, OnGameStateChanged);
 	}
 
+	void OnDisable(){
+		Messenger.RemoveListener<GameState> (Message.OnGameStateChanged, OnGameStateChanged);
+	}
+
 
 	private void OnGameStateChanged(GameState gs){
 		if (gs == GameState.Platformer_InitializeRound) {

@@ -80,6 +80,11 @@ public class LevelEndTests
         Assert.Equal(GameData.buttonColor, Commands.Find<Image>("btn_resume").color);
         Assert.Equal(GameData.buttonColor, Commands.Find<Image>("btn_pausedMenu").color);
         Assert.Equal(GameData.menuBackgroudColor, Commands.Find<Image>("pnl_paused").color);
+        e_pnlGamePausedView pausedView = Commands.Find<e_pnlGamePausedView>("pnl_paused");
+        pausedView.enabled = false;
+        Messenger.Broadcast(Message.OnEndFadeToOpaque, "backToMenuFade");
+        Assert.False(Application.isLoadingLevel);
+        pausedView.enabled = true;
         Commands.Run("click btn_pause");
         EngineHost.Run(0.6f);
         Commands.Run("click btn_pausedMenu");

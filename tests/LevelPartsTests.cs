@@ -48,6 +48,10 @@ public class LevelPartsTests
             Assert.Equal(y1, spikes[1].transform.localPosition.y, 2);
             Assert.Equal(on1, spikes[1].enabled);
         }
+        triggers[1].enabled = false;
+        Messenger.Broadcast(Message.OnGameStateChanged, GameState.Platformer_InitializeRound);
+        Assert.Equal(0f, spikes[1].transform.localPosition.y, 3);
+        triggers[1].enabled = true;
         Messenger.Broadcast(Message.OnGameStateChanged, GameState.Platformer_InitializeRound);
         Assert.Equal(-0.32f, spikes[1].transform.localPosition.y, 3);
     }

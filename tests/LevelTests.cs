@@ -57,6 +57,13 @@ public class LevelTests
     {
         player = Play.Level();
         SpriteRenderer sr = Commands.Find<SpriteRenderer>("Player");
+        e_playerV2Controller controller = Commands.Find<e_playerV2Controller>("Player");
+        controller.enabled = false;
+        Commands.Run("down right");
+        Assert.DoesNotContain("jump", Play.Output(() => Commands.Run("down left")));
+        Commands.Run("up left");
+        Commands.Run("up right");
+        controller.enabled = true;
         Commands.Run("down right");
         EngineHost.Run(0.5f);
         Assert.True(player.position.x > 0.05f);
@@ -110,6 +117,11 @@ public class LevelTests
         Assert.Same(wallMaterial, wall.sharedMaterial);
         Assert.Equal(Color.yellow, Commands.Find<Image>("left").color);
         Assert.Equal(Color.white, Commands.Find<Image>("right").color);
+        e_playerGuiView leftHint = Commands.Find<e_playerGuiView>("left");
+        leftHint.enabled = false;
+        Messenger.Broadcast(Message.OnChangeGuiSpriteLeft, false);
+        Assert.Equal(Color.yellow, leftHint.img.color);
+        leftHint.enabled = true;
         string output = Play.Output(() => Commands.Run("down left"));
         Assert.Contains("Animator Player: jumpWallRight", output);
         Assert.Contains("Sound: jump", output);
@@ -134,6 +146,12 @@ public class LevelTests
         Assert.Equal(new Vector3(0, -1.44f, 0).ToString(), player.position.ToString());
         Assert.False(body.isKinematic);
         Assert.True(Commands.Find<BoxCollider2D>("Player").enabled);
+
+        Transform respawner = Commands.Find<Transform>("Respawner");
+        respawner.gameObject.SetActive(false);
+        respawner.position = new Vector3(2, 0, 0);
+        Messenger.Broadcast(Message.OnGameStateChanged, GameState.Platformer_InitializeRound);
+        Assert.Equal(new Vector3(0, -1.44f, 0).ToString(), player.position.ToString());
     }
 
     [Fact]
