@@ -16,6 +16,11 @@ public class e_timeManagerViewModel : MonoBehaviour {
         Messenger.AddListener<GameState>(Message.OnGameStateChanged, OnGameStateChanged);
     }
 
+    void OnDisable()
+    {
+        Messenger.RemoveListener<GameState>(Message.OnGameStateChanged, OnGameStateChanged);
+    }
+
     private void OnGameStateChanged(GameState gs)
     {
 

@@ -13,6 +13,10 @@ public class e_worldManagerViewModel : MonoBehaviour {
 		Messenger.AddListener<ColliderType, Collider2D> (Message.OnChangeColliderMaterial, ChangeColliderType);
 	}
 
+	void OnDisable(){
+		Messenger.RemoveListener<ColliderType, Collider2D> (Message.OnChangeColliderMaterial, ChangeColliderType);
+	}
+
 
     private void Start()
     {
