@@ -59,6 +59,7 @@ public class e_gameLoaderViewModel : MonoBehaviour {
 
             // The slider shows the share of runs finished, from 0 to 1.
             sl.value = (float)(n + 1) / (float)nrRuns;
+            yield return null;
 
         }
 

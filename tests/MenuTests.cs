@@ -15,7 +15,7 @@ public class MenuTests
         EngineHost.LoadScene("GameLoader");
         EngineHost.Frame();
 
-        Assert.Equal(1f, Commands.Find<Slider>("sl_loading").value);
+        Assert.Equal(0.25f, Commands.Find<Slider>("sl_loading").value);
         Assert.Equal(GameData.menuBackgroudColor, Camera.main.backgroundColor);
         EngineHost.Run(0.1f);
         Assert.Equal("MainMenu", Application.loadedLevelName);

@@ -31,7 +31,7 @@ static class Play
         }
         Scenes.Register();
         EngineHost.LoadScene("GameLoader");
-        EngineHost.Run(0.1f);
+        EngineHost.Run(0.2f);
         if (scene != "GameLoader" && scene != "MainMenu")
         {
             EngineHost.LoadScene(scene);
