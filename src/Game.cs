@@ -50,8 +50,9 @@ public class Game : MonoBehaviour
         // View models are reset before the first state broadcast, so they react from a clean
         // state.
         InitializeAll();
-        currentGameState = startGameState;
-        Messenger.Broadcast<GameState>(Message.OnGameStateChanged, currentGameState);
+        // The listener in OnEnable sets the state, so the first OnGameStateJustChangedFromTo goes
+        // from Initializing to the start state.
+        Messenger.Broadcast<GameState>(Message.OnGameStateChanged, startGameState);
     }
 
     public void InitializeAll()
