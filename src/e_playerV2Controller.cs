@@ -143,7 +143,6 @@ public class e_playerV2Controller : MonoBehaviour
 
     void Update()
     {
-        bool wallJump = true;
         lastNormalJumpFail += Time.deltaTime;
         lastWallJumpLeftFail += Time.deltaTime;
         lastWallJumpRightFail += Time.deltaTime;
@@ -161,7 +160,7 @@ public class e_playerV2Controller : MonoBehaviour
         {
             RedoAllJumpFails();
         }
-        bool twoButtons = (buttonRightDown == true && buttonLeftDown == wallJump);
+        bool twoButtons = (buttonRightDown && buttonLeftDown);
         if ((buttonLeftDown && !buttonRightDown) 
             || (buttonRightDown && !buttonLeftDown))
         {
