@@ -58,13 +58,13 @@ public class e_movingOnCollisionPlatformViewModel : MonoBehaviour
         downPos = platform.transform.localPosition + Vector3.down * GameData.squareWidth * nrSquares;
 
 
-        Vector3 downposworldspace = this.transform.TransformPoint(downPos);
+        Vector3 downPosWorldSpace = this.transform.TransformPoint(downPos);
 
-        Vector3 uppoworldspace = this.transform.TransformPoint(upPos);
+        Vector3 upPosWorldSpace = this.transform.TransformPoint(upPos);
 
         // Speed covers the full drop in deltaMove seconds; 3 squares of width 1 over 1.5 s gives 2
         // units per second.
-        speed = (downposworldspace - uppoworldspace).normalized * GameData.squareWidth * nrSquares / deltaMove;
+        speed = (downPosWorldSpace - upPosWorldSpace).normalized * GameData.squareWidth * nrSquares / deltaMove;
         
        InitializePlatform();
     }
@@ -103,20 +103,20 @@ public class e_movingOnCollisionPlatformViewModel : MonoBehaviour
     void Update()
     {
 
-        float sgetColor = e_timeManagerViewModel.currentTime;
+        float currentTime = e_timeManagerViewModel.currentTime;
         // Fraction of a full 2*delta colour cycle, used to tell the rising half from the falling
         // half.
-        float getColorInterval = (sgetColor % (2.0f * GameData.movingPlatformColorDelta)) / (2.0f * GameData.movingPlatformColorDelta);
-        float getColor = Mathf.Clamp01((sgetColor % GameData.movingPlatformColorDelta) / GameData.movingPlatformColorDelta);
+        float cycleFraction = (currentTime % (2.0f * GameData.movingPlatformColorDelta)) / (2.0f * GameData.movingPlatformColorDelta);
+        float colorBlend = Mathf.Clamp01((currentTime % GameData.movingPlatformColorDelta) / GameData.movingPlatformColorDelta);
         
 
-        if (getColorInterval > 0.5f)
+        if (cycleFraction > 0.5f)
         {
             // In the second half the blend runs back, so the colour pulses between the two tints
             // instead of jumping.
-            getColor = 1.0f - getColor;
+            colorBlend = 1.0f - colorBlend;
         }
-        platform.color = Color.Lerp(startColor, endColor, getColor);
+        platform.color = Color.Lerp(startColor, endColor, colorBlend);
 
         if (cps == CollisionPlatformState.Activated)
         {

@@ -28,14 +28,14 @@ public class e_movingUpDownPlatformViewModel : MonoBehaviour
         downPos = platform.transform.localPosition + Vector3.down * GameData.squareWidth * nrSquares;
 
 
-        Vector3 downposworldspace = this.transform.TransformPoint(downPos);
+        Vector3 downPosWorldSpace = this.transform.TransformPoint(downPos);
 
-        Vector3 uppoworldspace = this.transform.TransformPoint(upPos);
+        Vector3 upPosWorldSpace = this.transform.TransformPoint(upPos);
 
         // Speed covers nrSquares square widths in the given time; a zero time would give an
         // infinite speed.
-        speedUp = (uppoworldspace - downposworldspace).normalized * GameData.squareWidth * nrSquares / deltaTimeUp;
-        speedDown = (downposworldspace - uppoworldspace).normalized * GameData.squareWidth * nrSquares / deltaTimeDown;
+        speedUp = (upPosWorldSpace - downPosWorldSpace).normalized * GameData.squareWidth * nrSquares / deltaTimeUp;
+        speedDown = (downPosWorldSpace - upPosWorldSpace).normalized * GameData.squareWidth * nrSquares / deltaTimeDown;
 
         if (pathObject != null)
         {
