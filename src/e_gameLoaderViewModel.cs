@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using AsyncOperation = UnityEngine.AsyncOperation;
-using Application = UnityEngine.Application;
-using WaitForSeconds = UnityEngine.WaitForSeconds;
 
 public class e_gameLoaderViewModel : MonoBehaviour {
 

@@ -619,8 +619,6 @@ namespace UnityEngine
 
     public class Coroutine : YieldInstruction { }
 
-    public class AsyncOperation : YieldInstruction { }
-
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
