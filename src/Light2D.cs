@@ -173,7 +173,7 @@ public class Light2D : MonoBehaviour {
                         wallEndPos = wallEndPos + (direction.normalized * fudgeWall);
                         // Remaining length, so the shadow end stays within lightRadius of the
                         // light.
-                        float tempLen = lightRadius - (((Vector3) wallEndPos) - transform.position).magnitude;
+                        float tempLen = lightRadius - (wallEndPos - transform.position).magnitude;
 
                         RaycastHit2D hit2 = Physics2D.Raycast (wallEndPos, direction, tempLen, RaycastLayers);
 

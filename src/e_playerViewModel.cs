@@ -41,7 +41,7 @@ public class e_playerViewModel : MonoBehaviour
         grounded = false;
         wallLefted = false;
         wallRighted = false;
-        Collider2D[] colliders = Physics2D.OverlapCircleAll((Vector2)groundChecker.transform.position, groundedRadius);
+        Collider2D[] colliders = Physics2D.OverlapCircleAll(groundChecker.transform.position, groundedRadius);
         for (int i = 0; i < colliders.Length; i++)
         {
             // The player's own collider is skipped so it never counts as ground or wall.
@@ -52,7 +52,7 @@ public class e_playerViewModel : MonoBehaviour
             }
         }
 
-        colliders = Physics2D.OverlapCircleAll((Vector2)wallLeftChecker.transform.position, wallRadius);
+        colliders = Physics2D.OverlapCircleAll(wallLeftChecker.transform.position, wallRadius);
         for (int i = 0; i < colliders.Length; i++)
         {
             if (colliders[i].gameObject != gameObject)
@@ -62,7 +62,7 @@ public class e_playerViewModel : MonoBehaviour
             }
         }
 
-        colliders = Physics2D.OverlapCircleAll((Vector2)wallRightChecker.transform.position, wallRadius);
+        colliders = Physics2D.OverlapCircleAll(wallRightChecker.transform.position, wallRadius);
         for (int i = 0; i < colliders.Length; i++)
         {
             if (colliders[i].gameObject != gameObject)
